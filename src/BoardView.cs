@@ -199,6 +199,10 @@ public class BoardView : MonoBehaviour {
         ViewModel.UI.BrifOverlayView.Text = Localization.Get(NumberPuzzle.NumberPuzzleTypeLocalizationId(puzzle.getType()));
     }
 
+    public void Save() {
+        StateHolder.Instance.SaveGame();
+    }
+
     public void LoadNext() {
         // The new index is saved as the player's level before the puzzle loads, which unlocks it
         // in LevelsView.

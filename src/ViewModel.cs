@@ -1,7 +1,6 @@
 using System.Linq;
 using MeldeFen.Matches;
 using MeldeFen.TK2DEasyBinding.MonoView;
-using MeldeFen.TK2DEasyBinding.Utils;
 using I2.Loc;
 using UnityEngine;
 
