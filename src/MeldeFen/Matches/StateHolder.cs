@@ -102,10 +102,11 @@ namespace MeldeFen.Matches {
                 Save = json;
             }
             // Save is still null only if the preferences step set nothing. A fresh file is written
-            // at once in that case.
+            // at once when none was read.
             if (Save == null) {
                 Save = new SaveJson();
-
+            }
+            if (json == null) {
                 SaveGame();
             }
         }
@@ -166,6 +167,7 @@ namespace MeldeFen.Matches {
         }
 
         private static void InitRewardedAds() {
+            SimpleSingleton<AdMob>.Instance.RequestRewardBasedVideo();
         }
     }
 }

@@ -12,18 +12,17 @@ namespace Assets.Scripts.Utils
         }
 
         /// <summary>
-        /// Resources.Load expects a path without the file extension, so with ".json" in the name it
-        /// can return null, and res.text then throws.
+        /// Resources.Load takes the path without the file extension.
         /// </summary>
         public static PuzzleJSON[] LoadPuzzles()
         {
-            TextAsset res = Resources.Load("puzzles.json") as TextAsset;
+            TextAsset res = Resources.Load("puzzles") as TextAsset;
             return JsonReader.Deserialize<PuzzleJSON[]>(res.text);
         }
 
         public static NumberPuzzleJSON[] LoadNumberPuzzles()
         {
-            TextAsset res = Resources.Load("number-puzzles.json") as TextAsset;
+            TextAsset res = Resources.Load("number-puzzles") as TextAsset;
             return JsonReader.Deserialize<NumberPuzzleJSON[]>(res.text);
         }
     }

@@ -276,7 +276,7 @@ namespace Assets.Scripts.Geometry.Square
         /// </summary>
         private bool isASignPlaceHere(int col, int row, Position position)
         {
-            return (col == 1 && row == 4 && position == Position.Vertical_Center)
+            return (col == 1 && row == 4 && position == Position.Horizontal_Left)
                 || (col == 2 && row == 3 && position == Position.Vertical_Center)
                 || (col == 2 && row == 4 && position == Position.Vertical_Center)
                 || (col == 2 && row == 4 && position == Position.Horizontal_Left);

@@ -131,12 +131,12 @@ namespace Assets.Scripts.Geometry.Square
                 startY = MatchLength - startY;
             }
 
-            // Ties go to Horizontal_Left, and only the chosen position's axis takes the increment.
+            // Ties go to Vertical_Center, and only the chosen position's axis takes the increment.
             // For example, with MatchLength 100 a tap at (130, -240) gives startX 30 and startY
-            // 40, so Horizontal_Left at column 1, row 2.
+            // 40, so Vertical_Center at column 1, row 2.
             Position position = (startX > startY)
-                ? Position.Vertical_Center
-                : Position.Horizontal_Left;
+                ? Position.Horizontal_Left
+                : Position.Vertical_Center;
             switch (position)
             {
                 case Position.Vertical_Center:
@@ -237,7 +237,7 @@ namespace Assets.Scripts.Geometry.Square
         private void loadPuzzle(Puzzle puzzle, int column, int row)
         {
             // Cells beyond the shape's width or height stay empty. The shape is placed at ColShift
-            // and RowShift, and shape slot 0 becomes a vertical match.
+            // and RowShift, and shape slot n becomes a match at Position n.
             if (column >= puzzle.getShapeWidth() || row >= puzzle.getShapeHeight())
             {
                 return;
@@ -249,7 +249,7 @@ namespace Assets.Scripts.Geometry.Square
                     _matchesInit++;
                     CreateMatch(column + ColShift,
                         row + RowShift,
-                        pos == 0 ? Position.Vertical_Center : Position.Horizontal_Left,
+                        (Position)pos,
                         puzzle);
                 }
             }
@@ -257,7 +257,7 @@ namespace Assets.Scripts.Geometry.Square
 
         public override void CreateMatch(int col, int row, Position position, Puzzle puzzle)
         {
-            print(string.Empty + col + " " + row);
+            MonoBehaviour.print(string.Empty + col + " " + row);
             GameObject match;
             match = BuildMatch(col * MatchLength, -row * MatchLength, position.Equals(Position.Vertical_Center) ? -90 : 0);
             Assets.Scripts.Domain.Match m = new Assets.Scripts.Domain.Match

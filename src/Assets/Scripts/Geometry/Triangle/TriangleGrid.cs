@@ -169,11 +169,11 @@ namespace Assets.Scripts.Geometry.Triangle
 
                         if (pX_norm < shiftYNorm)
                         {
-                            position = Position.Right;
+                            position = Position.Horizontal_Left;
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                         indX = pX_norm < shiftYNorm ? indX : indX - 2;
                     }
@@ -183,11 +183,11 @@ namespace Assets.Scripts.Geometry.Triangle
 
                         if (pX_norm < shiftYNorm)
                         {
-                            position = Position.Right;
+                            position = Position.Horizontal_Left;
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                         indY = pX_norm < shiftYNorm ? indY : indY + 1;
                     }
@@ -207,7 +207,7 @@ namespace Assets.Scripts.Geometry.Triangle
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                     }
                     else
@@ -220,7 +220,7 @@ namespace Assets.Scripts.Geometry.Triangle
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                         indY = pCenter < shiftYNorm ? indY : indY + 1;
                     }
@@ -274,11 +274,11 @@ namespace Assets.Scripts.Geometry.Triangle
 
                         if (pX_norm < shiftYNorm)
                         {
-                            position = Position.Right;
+                            position = Position.Horizontal_Left;
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                         indX = pX_norm < shiftYNorm ? indX + 2 : indX;
                     }
@@ -288,11 +288,11 @@ namespace Assets.Scripts.Geometry.Triangle
 
                         if (pX_norm < shiftYNorm)
                         {
-                            position = Position.Right;
+                            position = Position.Horizontal_Left;
                         }
                         else
                         {
-                            position = Position.Horizontal_Left;
+                            position = Position.Right;
                         }
                         indX = pX_norm < shiftYNorm ? indX + 2 : indX;
                         indY = pX_norm < shiftYNorm ? indY : indY + 1;
