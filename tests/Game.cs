@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Assets.Scripts.Domain;
 using Assets.Scripts.Geometry;
 using Assets.Scripts.Geometry.Triangle;
@@ -46,7 +47,7 @@ public sealed class Game : IDisposable
     /// </summary>
     public string Click(string label)
     {
-        var line = Screen.Split('\n').First(l => l.Contains(". ") && l.Contains(label));
+        var line = Screen.Split('\n').First(l => Regex.IsMatch(l, @"^ *\d+\. ") && l.Contains(label));
         return Do("click " + line.Split('.')[0].Trim());
     }
 
