@@ -94,7 +94,7 @@ namespace DG.Tweening
 
     public static class DOTween
     {
-        private static readonly List<Sequence> Running = new List<Sequence>();
+        internal static readonly List<Sequence> Running = new List<Sequence>();
 
         public static Sequence Sequence()
         {

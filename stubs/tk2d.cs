@@ -1,5 +1,6 @@
 // Stand-in for the 2D Toolkit components the game uses: clickable items, layouts, scroll areas, sprites as blank placeholders, its camera.
 using System;
+using System.Linq;
 using UnityEngine;
 
 public class tk2dUIItem : MonoBehaviour
@@ -30,11 +31,16 @@ public class tk2dUILayout : MonoBehaviour
 
 public class tk2dUIScrollableArea : MonoBehaviour
 {
+    public Transform contentContainer;
+
     public float ContentLength;
 
+    /// <summary>
+    /// How far the content reaches below the container's top: the lowest child's offset.
+    /// </summary>
     public float MeasureContentLength()
     {
-        return 0;
+        return contentContainer == null ? 0 : contentContainer.Cast<Transform>().Select(t => -t.localPosition.y).DefaultIfEmpty(0).Max();
     }
 }
 

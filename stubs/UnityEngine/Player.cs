@@ -52,6 +52,7 @@ namespace UnityEngine
             objects.Where(go => go.transform.parent == null).ToList().ForEach(Object.Destroy);
             SceneManager.loaded.Clear();
             pending.Clear();
+            DG.Tweening.DOTween.Running.Clear();
             HasQuit = quitting = false;
             Application.ClearLog();
         }

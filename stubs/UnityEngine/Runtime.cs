@@ -8,15 +8,12 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Escape = 27
     }
 
     public enum LogType
     {
         Error,
-        Assert,
-        Warning,
         Log,
         Exception
     }
