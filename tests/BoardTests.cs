@@ -105,6 +105,7 @@ public class BoardTests
             Assert.Contains("Brief: Move 1 match to make the sum right", screen);
             Assert.Equal(6 + 2 + 4 + 4 + 2, MatchesOnBoard);
             Assert.Contains("MovesCount: 1/1", game.Tap(1, 4, Vertical_Center));
+            Assert.Equal(17, MatchesOnBoard);
             Assert.Contains("MovesCount: 0/1", game.Tap(1, 4, Vertical_Center));
             game.Tap(0, 4, Horizontal_Left);
             Assert.DoesNotContain("Solved!", game.Tap(6, 3, Horizontal_Left));
