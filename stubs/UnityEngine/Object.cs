@@ -233,8 +233,12 @@ namespace UnityEngine
 
         internal IEnumerable<MonoBehaviour> BehavioursInHierarchy()
         {
-            return components.OfType<MonoBehaviour>()
-                .Concat(transform.Cast<Transform>().SelectMany(t => t.gameObject.BehavioursInHierarchy()));
+            return ComponentsInHierarchy().OfType<MonoBehaviour>();
+        }
+
+        private IEnumerable<Component> ComponentsInHierarchy()
+        {
+            return components.Concat(transform.Cast<Transform>().SelectMany(t => t.gameObject.ComponentsInHierarchy()));
         }
 
         /// <summary>
@@ -275,12 +279,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>()
         {
-            return BehavioursAndComponents().OfType<T>().FirstOrDefault();
-        }
-
-        private IEnumerable<Component> BehavioursAndComponents()
-        {
-            return components.Concat(transform.Cast<Transform>().SelectMany(t => t.gameObject.BehavioursAndComponents()));
+            return ComponentsInHierarchy().OfType<T>().FirstOrDefault();
         }
 
         /// <summary>
