@@ -121,13 +121,18 @@ namespace UnityEngine
                 {
                     building = null;
                 }
-                objects.Where(go => go.transform.parent == null && go.scene == scene).ToList().ForEach(WakeTree);
+                RootsOf(scene).ForEach(WakeTree);
             });
+        }
+
+        private static List<GameObject> RootsOf(Scene scene)
+        {
+            return objects.Where(go => go.transform.parent == null && go.scene == scene).ToList();
         }
 
         internal static void DestroyScene(Scene scene)
         {
-            objects.Where(go => go.transform.parent == null && go.scene == scene).ToList().ForEach(Object.Destroy);
+            RootsOf(scene).ForEach(Object.Destroy);
             SceneManager.loaded.Remove(scene);
         }
 
