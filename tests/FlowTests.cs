@@ -87,10 +87,11 @@ public class FlowTests
         using (var game = new Game())
         {
             folder = game.SaveFolder;
-            Assert.Contains("\"ShapesLevel\":0", File.ReadAllText(Path.Combine(folder, "save.json")));
             game.OpenLevel("Shapes", 1);
+            Assert.False(File.Exists(Path.Combine(folder, "save.json")));
             game.PlayToSolution();
             game.Click("WinView");
+            Assert.Contains("\"ShapesLevel\":1", File.ReadAllText(Path.Combine(folder, "save.json")));
         }
         using (var game = new Game(folder))
         {
@@ -100,14 +101,16 @@ public class FlowTests
     }
 
     [Fact]
-    public void CorruptSaveReadsAsNoSaveAndIsWrittenAfresh()
+    public void CorruptSaveIsLoggedAndTheGameStartsFromThePreferences()
     {
         var folder = Directory.CreateTempSubdirectory("matches").FullName;
         File.WriteAllText(Path.Combine(folder, "save.json"), "{ not json");
         using (var game = new Game(folder))
         {
             Assert.Contains("Exception: JsonReaderException", game.Log);
-            Assert.Contains("\"ShapesLevel\":0", File.ReadAllText(Path.Combine(folder, "save.json")));
+            game.Click("Play");
+            Assert.Equal(19, game.Click("Shapes").Split('\n').Count(l => l.Contains("[level_locked]")));
+            Assert.Equal("{ not json", File.ReadAllText(Path.Combine(folder, "save.json")));
         }
     }
 

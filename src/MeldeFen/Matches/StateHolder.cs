@@ -102,11 +102,10 @@ namespace MeldeFen.Matches {
                 Save = json;
             }
             // Save is still null only if the preferences step set nothing. A fresh file is written
-            // at once when none was read.
+            // at once in that case.
             if (Save == null) {
                 Save = new SaveJson();
-            }
-            if (json == null) {
+
                 SaveGame();
             }
         }
