@@ -78,6 +78,14 @@ public class FlowTests
             game.Click("Shapes");
             Assert.Contains("scenes: Board", game.Click("[1]"));
         }
+        var folder = Directory.CreateTempSubdirectory("matches").FullName;
+        File.WriteAllText(Path.Combine(folder, "save.json"), "{\"ShapesLevel\":19}");
+        using (var game = new Game(folder))
+        {
+            game.Click("Play");
+            Assert.Contains("[20]", game.Click("Shapes"));
+            Assert.Equal(0, SelectedDot());
+        }
     }
 
     [Fact]
@@ -97,6 +105,25 @@ public class FlowTests
         {
             game.Click("Play");
             Assert.Contains("[2]", game.Click("Shapes"));
+        }
+    }
+
+    [Fact]
+    public void InTheEditorNoPreferencesAreReadAndTheSaveIsWrittenAtStart()
+    {
+        Application.platform = RuntimePlatform.LinuxEditor;
+        try
+        {
+            using (var game = new Game())
+            {
+                Assert.True(File.Exists(Path.Combine(game.SaveFolder, "save.json")));
+                Assert.Equal("Russian", I2.Loc.LocalizationManager.CurrentLanguage);
+                Assert.Contains("scenes: SelectMode", game.Click("Play"));
+            }
+        }
+        finally
+        {
+            Application.platform = RuntimePlatform.Android;
         }
     }
 

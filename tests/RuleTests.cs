@@ -68,9 +68,14 @@ public class RuleTests
         Assert.False(triangle.Shape.Get(1, 0, (int)AbstractGrid.Position.Horizontal_Left));
 
         var numbers = NumberPuzzle.getSquareGridPuzzle();
-        Assert.Equal(12, numbers.shapeWidth);
-        Assert.Equal(11, numbers.shapeHeight);
+        Assert.Equal(11, numbers.shapeWidth);
+        Assert.Equal(12, numbers.shapeHeight);
         Assert.True(numbers.Shape.Get(7, 4, (int)AbstractGrid.Position.Vertical_Center));
+
+        var wide = new Puzzle { ShapeMode = Puzzle.ShapeModeType.SQUARE };
+        wide.Shape = Puzzle.decodeShapeWithoutSize(new[] { "______", "|    |" }, wide);
+        Assert.True(wide.getSafeMatch(5, 0, (int)AbstractGrid.Position.Horizontal_Left));
+        Assert.False(wide.getSafeMatch(1, 1, (int)AbstractGrid.Position.Horizontal_Left));
     }
 
     private class SquareProbe : SquareGrid

@@ -24,6 +24,12 @@ namespace UnityEngine
         AutoRotation = 5
     }
 
+    public enum RuntimePlatform
+    {
+        Android,
+        LinuxEditor
+    }
+
     public static class Application
     {
         public delegate void LogCallback(string condition, string stackTrace, LogType type);
@@ -32,9 +38,14 @@ namespace UnityEngine
 
         private static string _persistentDataPath;
 
+        /// <summary>
+        /// An Android device, unless a test picks the editor.
+        /// </summary>
+        public static RuntimePlatform platform { get; set; } = RuntimePlatform.Android;
+
         public static bool isEditor
         {
-            get { return false; }
+            get { return platform == RuntimePlatform.LinuxEditor; }
         }
 
         public static int targetFrameRate { get; set; } = -1;
@@ -185,6 +196,10 @@ namespace UnityEngine
     {
         public AndroidJavaObject(string className)
         {
+            if (Application.platform != RuntimePlatform.Android)
+            {
+                throw new NotSupportedException("The Java bridge runs on Android only.");
+            }
         }
 
         public T GetStatic<T>(string fieldName)

@@ -74,9 +74,12 @@ namespace MeldeFen.Matches {
             // Kept across scene loads so the mode and current puzzle survive moving from the level
             // list to the board.
             DontDestroyOnLoad(gameObject);
-            // Android shared preferences are read first, and save.json then replaces them when it
-            // parses. Values from the preferences remain only if the file is absent or unreadable.
-            LoadAndroidNativeSave();
+            // On Android, shared preferences are read first, and save.json then replaces them when
+            // it parses. Values from the preferences remain only if the file is absent or
+            // unreadable.
+            if (Application.platform == RuntimePlatform.Android) {
+                LoadAndroidNativeSave();
+            }
             LoadSave();
             Application.targetFrameRate = 25;
             // -1 keeps the screen from sleeping during play.
@@ -101,8 +104,8 @@ namespace MeldeFen.Matches {
             if (json != null) {
                 Save = json;
             }
-            // Save is still null only if the preferences step set nothing. A fresh file is written
-            // at once in that case.
+            // Save is still null only off Android, where no preferences are read, with no file. A
+            // fresh file is written at once in that case.
             if (Save == null) {
                 Save = new SaveJson();
 

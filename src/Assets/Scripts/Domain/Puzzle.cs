@@ -128,8 +128,9 @@ public class Puzzle
 	
 	/// <summary>
 	/// Derives grid size from the strings and stores it on the puzzle, then decodes. Width is the
-	/// first string's length; both dimensions get 3 extra cells. Example: 18 strings of 8 chars in
-	/// square mode → width 18 / 2 + 3 = 12, height 8 + 3 = 11.
+	/// first string's length (half of it in triangle mode), height half the string count; both
+	/// dimensions get 3 extra cells. Example: 18 strings of 8 chars in square mode → width 8 + 3 =
+	/// 11, height 18 / 2 + 3 = 12.
 	/// </summary>
 	public static Array3D<bool> decodeShapeWithoutSize(string[] shapeStrings, Puzzle puzzle)
 	{
@@ -145,7 +146,8 @@ public class Puzzle
 		        height = width / 2;
 			    break;
         }
-		var realShapeWidth = shapeStrings.Length / 2;
+		var realShapeWidth = height;
+		height = shapeStrings.Length / 2;
 		height += 3;
 		realShapeWidth += 3;
 		puzzle.shapeWidth = realShapeWidth;

@@ -23,9 +23,9 @@ namespace MeldeFen.Matches.View {
             // Integer division. 160/20 gives 8 pages and 440/20 gives 22.
             _pages = StateHolder.Instance.TotalPuzzlesNumber / ItemsOnPage;
             _level = StateHolder.Instance.PlayerLevel;
-            // Opens on the page that holds PlayerLevel + 1. For example, level 19 gives 20/20,
-            // which is page 1.
-            _currentPage = (StateHolder.Instance.PlayerLevel + 1)/ItemsOnPage;
+            // Opens on the page that holds PlayerLevel. For example, level 19 gives 19/20, which is
+            // page 0.
+            _currentPage = StateHolder.Instance.PlayerLevel/ItemsOnPage;
             UpdateView();
         }
 

@@ -105,8 +105,8 @@ namespace Assets.Scripts.Geometry.Square
         {
             float tapX = mousePosition.x;
             // Board rows run down in negative y, since matches sit at -row * MatchLength, so the
-            // tap y is made positive.
-            float tapY = Mathf.Abs(mousePosition.y);
+            // tap y is negated, so a tap above the board never mirrors into a lower row.
+            float tapY = -mousePosition.y;
 
             int matchCol = (int)(tapX / MatchLength);
             int startX = (int)(tapX % MatchLength);
