@@ -146,6 +146,13 @@ public class BoardTests
             Assert.Contains("LevelText: Level: 8", game.Click("WinView"));
             Assert.Contains("Ads: interstitial shown", game.Log);
             Assert.Contains("\"ShapesLevel\":7", File.ReadAllText(Path.Combine(folder, "save.json")));
+            game.Esc();
+            game.Esc();
+            game.Click("Shapes");
+            game.Click("[1]");
+            game.PlayToSolution();
+            game.Click("WinView");
+            Assert.Contains("\"ShapesLevel\":7", File.ReadAllText(Path.Combine(folder, "save.json")));
         }
     }
 

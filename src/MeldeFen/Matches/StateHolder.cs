@@ -136,12 +136,11 @@ namespace MeldeFen.Matches {
         public void SaveCurrentLevel() {
             switch (Mode) {
                     case BoardView.ModeSelectorType.Shapes:
-                    // Stores the current index as the player level, even when it is lower than the
-                    // saved one.
-                    Save.ShapesLevel = CurrentPuzzle;
+                    // Stores the current index as the player level unless the saved one is higher.
+                    Save.ShapesLevel = Math.Max(Save.ShapesLevel, CurrentPuzzle);
                     break;
                     case BoardView.ModeSelectorType.Numbers:
-                    Save.NumbersLevel = CurrentPuzzle;
+                    Save.NumbersLevel = Math.Max(Save.NumbersLevel, CurrentPuzzle);
                     break;
                     default:throw new ArgumentOutOfRangeException();
             }
