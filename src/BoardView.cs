@@ -186,7 +186,7 @@ public class BoardView : MonoBehaviour {
         Puzzle = puzzle;
     
         ViewModel.UI.LevelText = Localization.Get("level") + ": " + levelNumber;
-        ViewModel.UI.BrifOverlayView.Text = puzzle.Description;
+        ViewModel.UI.BriefOverlayView.Text = puzzle.Description;
     }
 
     private void LoadNumbersPuzzle() {
@@ -196,7 +196,7 @@ public class BoardView : MonoBehaviour {
         ((NumbersGrid)_grid).BuildNumbersGrid (puzzle);
         NumberPuzzle = puzzle;
         ViewModel.UI.LevelText = Localization.Get("level") + ": " + levelNumber;
-        ViewModel.UI.BrifOverlayView.Text = Localization.Get(NumberPuzzle.NumberPuzzleTypeLocalizationId(puzzle.getType()));
+        ViewModel.UI.BriefOverlayView.Text = Localization.Get(NumberPuzzle.NumberPuzzleTypeLocalizationId(puzzle.getType()));
     }
 
     public void Save() {

@@ -5,7 +5,7 @@ using System;
 
 public class GeometryUtils : MonoBehaviour
 {
-	const string _uiRootDCamera = "UI Root (2D)/Camera";
+	const string _uiRoot2DCamera = "UI Root (2D)/Camera";
 	public const string PortraitOrigin = "Portrait (origin)";
 	public const string Landscape = "Landscape";
 

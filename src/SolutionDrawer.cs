@@ -86,15 +86,15 @@ public class SolutionDrawer : MonoBehaviour
         GameBoard.transform.localPosition = new Vector3(-MatchLength * (colsNum - 1) / 2,
             MatchLength * (rowsNum - 1) / 2 + 100, -30);
 
-        new GridIterator<UnityEngine.Object>().run(colsNum, rowsNum, mType, new MyExecutor(_puzzle, GameBoard));
+        new GridIterator<UnityEngine.Object>().run(colsNum, rowsNum, mType, new SolutionExecutor(_puzzle, GameBoard));
     }
 
-    public class MyExecutor : GridIterator<UnityEngine.Object>.ISimpleExecutor
+    public class SolutionExecutor : GridIterator<UnityEngine.Object>.ISimpleExecutor
     {
         private readonly Puzzle _puzzle;
         private readonly GameObject _gameBoard;
 
-        public MyExecutor(Puzzle puzzle, GameObject gameBoard)
+        public SolutionExecutor(Puzzle puzzle, GameObject gameBoard)
         {
             _puzzle = puzzle;
             _gameBoard = gameBoard;

@@ -87,7 +87,7 @@ public class ViewModel
 			public static string Text { get; set; }
 		}
 
-		public class BrifOverlayView
+		public class BriefOverlayView
 		{
 			private static string _text;
 			public static string Text

@@ -40,8 +40,8 @@ namespace MeldeFen.Matches {
             // left alone.
             if (!TrashMan.instance)
                 return;
-            foreach (TrashManRecycleBin newBin in recycleBins) {
-                TrashMan.removeRecycleBin(newBin, true);
+            foreach (TrashManRecycleBin bin in recycleBins) {
+                TrashMan.removeRecycleBin(bin, true);
             }
         }
     }

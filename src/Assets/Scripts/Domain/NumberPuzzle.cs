@@ -36,11 +36,11 @@ public class NumberPuzzle
             GameModeValue = 1
         };
 		// Square layout uses two strings per grid row; every non-space character marks a stick.
-		var matchstiks = JsonReader.Deserialize<string[]>
+		var matchsticks = JsonReader.Deserialize<string[]>
 				("[\"        \",\"        \",\"        \",\"        \",\"        \",\"        \",\"▄  ▄  ▄ \",\"▌▌ ▌▌ ▌▌\",\"▄  ▄  ▄ \",\"▌▌ ▌▌ ▌▌\",\"▄  ▄  ▄ \",\"        \",\"        \",\"        \",\"        \",\"        \",\"        \",\"        \"]");
 		// Sizes are derived from the strings because this puzzle carries no explicit width or
 		// height.
-		puzzle.Shape = Puzzle.decodeShapeWithoutSize(matchstiks, puzzle);
+		puzzle.Shape = Puzzle.decodeShapeWithoutSize(matchsticks, puzzle);
         return puzzle;
     }
 

@@ -12,7 +12,7 @@ public class Status {
 	public int currentShapesLevel { get; set; }
 	public int currentNumbersLevel { get; set; }
 	public bool isDontAskToRate { get; set; }
-	public int totalLevelsCopmleted { get; set; }
+	public int totalLevelsCompleted { get; set; }
 	public DateTime lastTimeGotFreeDate;
 
     public HashSet<string> openedSolutions = new HashSet<string>();

@@ -506,19 +506,18 @@ namespace Assets.Scripts.Geometry
         private HashSet<Match> isThereAHexagon(int x, int y, int edge)
         {
             var result = new HashSet<Match>();
-            var part1 = isEven(y) ? 1 : 0;
-            var part2 = isEven(y) ? 0 : 1;
+            var oddRowShift = isEven(y) ? 0 : 1;
             // Each step adds one match to each of the six sides, so an edge of n gives up to 6n
             // matches spanning rows y to y + 2n. The parity of y moves the columns of the slanted
             // sides. A single missing match returns an empty set.
             for (var i = 0; i < edge; i++)
             {
                 var topHorizontal = getMatchSafe(x + i, y, (int) Position.Right);
-                var rightVertical = getMatchSafe(x + edge + (i + 1 - part2) / 2, y + i, (int) Position.Vertical_Center);
-                var rightDiagonal = getMatchSafe(x + edge + (edge - i + (1 - part2)) / 2, y + i + edge, (int) Position.Horizontal_Left);
+                var rightVertical = getMatchSafe(x + edge + (i + 1 - oddRowShift) / 2, y + i, (int) Position.Vertical_Center);
+                var rightDiagonal = getMatchSafe(x + edge + (edge - i + (1 - oddRowShift)) / 2, y + i + edge, (int) Position.Horizontal_Left);
                 var botHorizontal = getMatchSafe(x + i, y + 2 * edge, (int) Position.Right);
-                var leftVertical = getMatchSafe(x - (edge - i + part2) / 2, y + (i + edge), (int) Position.Vertical_Center);
-                var leftDiagonal = getMatchSafe(x - (i + part2) / 2, y + i, (int) Position.Horizontal_Left);
+                var leftVertical = getMatchSafe(x - (edge - i + oddRowShift) / 2, y + (i + edge), (int) Position.Vertical_Center);
+                var leftDiagonal = getMatchSafe(x - (i + oddRowShift) / 2, y + i, (int) Position.Horizontal_Left);
                 if (topHorizontal == null || rightVertical == null || rightDiagonal == null || botHorizontal == null ||
                     leftVertical == null || leftDiagonal == null)
                 {
@@ -534,9 +533,9 @@ namespace Assets.Scripts.Geometry
             return result;
         }
 
-        private static bool isEven(int columnHalf)
+        private static bool isEven(int number)
         {
-            return columnHalf % 2 == 0;
+            return number % 2 == 0;
         }
 
         /// <summary>

@@ -29,7 +29,7 @@ namespace Assets.Scripts.Geometry
 
     internal class MatchSize
     {
-        private const int _defalultSize = 122;
+        private const int _defaultSize = 122;
 
         /// <summary>
         /// Match length in pixels by screen size. NORMAL and NORMAL_PLUS use 122, and larger
@@ -37,14 +37,14 @@ namespace Assets.Scripts.Geometry
         /// </summary>
         public static int GetByPuzzle(Puzzle puzzle)
         {
-            var matchLength = _defalultSize;
+            var matchLength = _defaultSize;
             switch (puzzle.screenSize)
             {
                 case Puzzle.ScreenSize.NORMAL:
-                    matchLength = _defalultSize;
+                    matchLength = _defaultSize;
                     break;
                 case Puzzle.ScreenSize.NORMAL_PLUS:
-                    matchLength = _defalultSize;
+                    matchLength = _defaultSize;
                     break;
                 case Puzzle.ScreenSize.BIG5:
                     matchLength = 100;

@@ -180,9 +180,9 @@ namespace Assets.Scripts.Geometry.Square
             // With MatchLength 100 the two flat matches land at x 450, at y -365 and -415, half a
             // match length apart.
             float length_half = MatchLength * 0.5f;
-            float length_ninety_percent = MatchLength * 0.65f;
-            BuildMatch((int)(EQUALS_SIGN_COL * MatchLength + length_half), (int)-(EQUALS_SIGN_ROW * MatchLength + length_ninety_percent), 0);
-            BuildMatch((int)(EQUALS_SIGN_COL * MatchLength + length_half), (int)-(EQUALS_SIGN_ROW * MatchLength + length_ninety_percent + length_half), 0);
+            float length_sixty_five_percent = MatchLength * 0.65f;
+            BuildMatch((int)(EQUALS_SIGN_COL * MatchLength + length_half), (int)-(EQUALS_SIGN_ROW * MatchLength + length_sixty_five_percent), 0);
+            BuildMatch((int)(EQUALS_SIGN_COL * MatchLength + length_half), (int)-(EQUALS_SIGN_ROW * MatchLength + length_sixty_five_percent + length_half), 0);
         }
 
 

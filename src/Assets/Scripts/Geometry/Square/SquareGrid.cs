@@ -162,14 +162,14 @@ namespace Assets.Scripts.Geometry.Square
             // the exact-move rule.
             foreach (KeyValuePair<Puzzle.ShapeType, int> entry in _puzzle.Targets)
             {
-                bool isStarConditionPass = true;
+                bool isShapeTargetComplete = true;
                 if (entry.Key == Puzzle.ShapeType.SQUARE)
                 {
                     var target = calculateShapes(false);
-                    isStarConditionPass = target.shapes == entry.Value;
+                    isShapeTargetComplete = target.shapes == entry.Value;
                     usedMatches.UnionWith(target.usedMatches);
                 }
-                if (!isStarConditionPass)
+                if (!isShapeTargetComplete)
                 {
                     return false;
                 }

@@ -141,7 +141,7 @@ namespace Assets.Scripts.Geometry.Triangle
             // indX counts half-match steps, so a column is indX / 2 at the end; shifts of plus or
             // minus 2 move one full column.
             int indX = (int)(pX / (MatchLength / 2));
-            int shifX = (int)(pX % (MatchLength / 2));
+            int shiftX = (int)(pX % (MatchLength / 2));
             int indY = (int)(pY / _rowHeight);
             int shiftY = (int)(pY % _rowHeight);
             // pLeft, pRight and pCenter give where the slanted sides cross this height inside the
@@ -159,7 +159,7 @@ namespace Assets.Scripts.Geometry.Triangle
                 if (isEven(indX))
                 {
                     //clicked to the right
-                    pX_norm = Math.Abs(pRight - shifX);
+                    pX_norm = Math.Abs(pRight - shiftX);
 
                     // In the upper half of a band the nearest horizontal edge is the band top, and
                     // in the lower half it is the next row, hence indY + 1.
@@ -195,7 +195,7 @@ namespace Assets.Scripts.Geometry.Triangle
                 else
                 {
                     //clicked to the left
-                    pCenter = Math.Abs(pCenter - shifX);
+                    pCenter = Math.Abs(pCenter - shiftX);
 
                     if (shiftY < _rowHeight / 2)
                     {
@@ -231,7 +231,7 @@ namespace Assets.Scripts.Geometry.Triangle
                 if (isEven(indX))
                 {
                     //clicked to the right
-                    pCenter = Math.Abs(pCenter - shifX);
+                    pCenter = Math.Abs(pCenter - shiftX);
 
                     if (shiftY < _rowHeight / 2)
                     {
@@ -266,7 +266,7 @@ namespace Assets.Scripts.Geometry.Triangle
                 else
                 {
                     //clicked to the left
-                    pX_norm = Math.Abs(pRight - shifX);
+                    pX_norm = Math.Abs(pRight - shiftX);
 
                     if (shiftY < _rowHeight / 2)
                     {
@@ -713,10 +713,10 @@ namespace Assets.Scripts.Geometry.Triangle
         {
             // Odd rows have no left slot at column 0, and even rows none in the last column, so no
             // edge juts out past the board.
-            bool isHorizontalBoarders = isEven(row) || column != 0;
+            bool isHorizontalBorders = isEven(row) || column != 0;
 
             bool isRightBotSquare = isEven(row) && isLastColumn(column);
-            return !isLastRow(row) && isHorizontalBoarders && !isRightBotSquare;
+            return !isLastRow(row) && isHorizontalBorders && !isRightBotSquare;
         }
 
         private bool isCenterAllowed(int row, int column)
@@ -731,9 +731,9 @@ namespace Assets.Scripts.Geometry.Triangle
             return !(isLastColumn(column)) && !(isEven(row) && isLastColumn(column + 1));
         }
 
-        private static bool isEven(int columnHalf)
+        private static bool isEven(int number)
         {
-            return columnHalf % 2 == 0;
+            return number % 2 == 0;
         }
     }
 }
