@@ -142,7 +142,7 @@ public class GeometryUtils : MonoBehaviour
 	/// </summary>
 	public Vector2 GetMousePosition()
 	{
-		ScreenRatio = (double)Screen.width / (double)Screen.height;
+		ScreenRatio = (double)Screen.width / Screen.height;
 		Width = (int)(ScreenRatio * Height);
 
         var pos = _camera.ScreenToViewportPoint(Input.mousePosition);

@@ -437,18 +437,16 @@ namespace Assets.Scripts.Geometry
         {
             var w = _puzzle.getShapeWidth();
             var h = _puzzle.getShapeHeight();
-            var p = _pos;
             for (var x = 0; x < w; x++)
             {
                 for (var y = 0; y < h; y++)
                 {
-                    for (var z = 0; z < p; z++)
+                    for (var z = 0; z < _pos; z++)
                     {
                         var puzzleCondition = positions.Get(x + shiftX, y + shiftY, z) != null &&
                                               solution.Get(x, y, z);
                         var solutionCondition = positions.Get(x + shiftX, y + shiftY, z) == null && !solution.Get(x, y, z);
-                        var condition = puzzleCondition || solutionCondition;
-                        if (condition)
+                        if (puzzleCondition || solutionCondition)
                         {
                             continue;
                         }

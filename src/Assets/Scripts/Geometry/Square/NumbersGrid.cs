@@ -1,7 +1,6 @@
 using Assets.Scripts.Domain;
 using DG.Tweening;
 using UnityEngine;
-using Assets.Scripts.Geometry.Square;
 
 namespace Assets.Scripts.Geometry.Square
 {
@@ -28,7 +27,7 @@ namespace Assets.Scripts.Geometry.Square
         private GameObject signMatch1,
             signMatch2;
 
-        private NumbersGrid.Sign sign;
+        private Sign sign;
         /// <summary>
         /// Sign taken from the puzzle string. A move is counted only when the sign leaves this
         /// starting form, and given back when it returns to it.

@@ -258,9 +258,8 @@ namespace Assets.Scripts.Geometry.Square
         public override void CreateMatch(int col, int row, Position position, Puzzle puzzle)
         {
             MonoBehaviour.print(string.Empty + col + " " + row);
-            GameObject match;
-            match = BuildMatch(col * MatchLength, -row * MatchLength, position.Equals(Position.Vertical_Center) ? -90 : 0);
-            Assets.Scripts.Domain.Match m = new Assets.Scripts.Domain.Match
+            GameObject match = BuildMatch(col * MatchLength, -row * MatchLength, position.Equals(Position.Vertical_Center) ? -90 : 0);
+            Match m = new Match
             {
                 GameObject = match,
                 isSelected = false,
@@ -268,12 +267,9 @@ namespace Assets.Scripts.Geometry.Square
                 row = row,
                 position = position
             };
-            int x = m.getColumn();
-            int y = m.getRow();
-            int z = (int)m.getPosition();
             // Matches are keyed by their own column, row and position, so a later match in the
             // same slot replaces the earlier one in positions.
-            positions.Set(x, y, z, m);
+            positions.Set(m.getColumn(), m.getRow(), (int)m.getPosition(), m);
         }
 
 

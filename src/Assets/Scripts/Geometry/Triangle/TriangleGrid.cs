@@ -17,7 +17,7 @@ namespace Assets.Scripts.Geometry.Triangle
         /// This is pi/6 (30 degrees), so Cos gives the row height as MatchLength * sqrt(3)/2 and
         /// Sin gives the half-match shift of even rows.
         /// </summary>
-        private const double TriangleAngle = 0.5235987755982988;
+        private const double TriangleAngle = Math.PI / 6;
         private float _rowHeight;
 
         public TriangleGrid()
@@ -70,7 +70,7 @@ namespace Assets.Scripts.Geometry.Triangle
                                 _matchesInit++;
                                 // The shape's p index maps one to one onto Position values 0, 1
                                 // and 2.
-                                CreateMatch(c + ColShift, r + RowShift, (Position)(p == 0 ? 0 : (p == 1 ? 1 : 2)), puzzle);
+                                CreateMatch(c + ColShift, r + RowShift, (Position)p, puzzle);
                             }
                         }
                     }
@@ -696,10 +696,7 @@ namespace Assets.Scripts.Geometry.Triangle
                 );
 
             match.GameObject = matchGameObject;
-            int x = match.getColumn();
-            int y = match.getRow();
-            int z = (int)match.getPosition();
-            positions.Set(x, y, z, match);
+            positions.Set(match.getColumn(), match.getRow(), (int)match.getPosition(), match);
         }
 
         public static float getColShift(int row, float length)
