@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Assets.Scripts.Domain;
 using Assets.Scripts.Geometry;
+using Assets.Scripts.Geometry.Square;
 using Assets.Scripts.Geometry.Triangle;
 using UnityEngine;
 using Xunit;

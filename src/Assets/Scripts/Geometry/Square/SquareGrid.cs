@@ -1,5 +1,4 @@
 using Assets.Scripts.Domain;
-using Assets.Scripts.Geometry.Triangle;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,6 @@
 using Assets.Scripts.Domain;
 
-namespace Assets.Scripts.Geometry.Triangle
+namespace Assets.Scripts.Geometry.Square
 {
     /// <summary>
     /// Board size and shape offset, chosen from the puzzle's screen size.
