@@ -26,7 +26,7 @@ public class PoolManager
     /// Only the two named match prefabs and the square place prefab come from the pool; any other
     /// name creates a bare GameObject with no UISprite.
     /// </summary>
-    public GameObject SpawnAndSet(string prefabName, Transform gameBoardTransform, Vector3 vector3, float width = -1)
+    public GameObject SpawnAndSet(string prefabName, Transform gameBoardTransform, Vector3 localPosition, float width = -1)
     {
         var pool = StateHolder.Instance.Pool;
 
@@ -46,7 +46,7 @@ public class PoolManager
         }
 
         spawnedGameObject.transform.parent = gameBoardTransform;
-        spawnedGameObject.transform.localPosition = vector3;
+        spawnedGameObject.transform.localPosition = localPosition;
         var uiSprite = spawnedGameObject.GetComponent<UISprite>();
         // A width of zero or below keeps the prefab's own sprite width.
         if (width > 0)

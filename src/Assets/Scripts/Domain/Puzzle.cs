@@ -136,18 +136,17 @@ public class Puzzle
 	{
 		var modeType = puzzle.ShapeMode;
 		// An empty array throws here.
-		var width = shapeStrings[0].Length;
-		var height = -1;
+		var stringLength = shapeStrings[0].Length;
+		var realShapeWidth = -1;
 		switch (modeType){
 		    case ShapeModeType.SQUARE:
-		        height = width;
+		        realShapeWidth = stringLength;
 			    break;
 		    case ShapeModeType.TRIANGLE:
-		        height = width / 2;
+		        realShapeWidth = stringLength / 2;
 			    break;
         }
-		var realShapeWidth = height;
-		height = shapeStrings.Length / 2;
+		var height = shapeStrings.Length / 2;
 		height += 3;
 		realShapeWidth += 3;
 		puzzle.shapeWidth = realShapeWidth;
