@@ -32,7 +32,7 @@ namespace Assets.Scripts.Geometry.Square
         /// Sign taken from the puzzle string. A move is counted only when the sign leaves this
         /// starting form, and given back when it returns to it.
         /// </summary>
-        private bool isWasPlus = false;
+        private bool isPlusAtStart = false;
 
         static string TAG = typeof(NumbersGrid).Name;
         public enum Sign
@@ -130,11 +130,11 @@ namespace Assets.Scripts.Geometry.Square
             {
                 case Sign.PLUS:
                     printPlus();
-                    isWasPlus = true;
+                    isPlusAtStart = true;
                     break;
                 case Sign.MINUS:
                     printMinus();
-                    isWasPlus = false;
+                    isPlusAtStart = false;
                     break;
             }
             printEquals();
@@ -230,14 +230,14 @@ namespace Assets.Scripts.Geometry.Square
                         // When the puzzle began with plus, taking the vertical match costs a move,
                         // allowed only while matchesMoved is under the limit. An empty Match is
                         // pushed so the stack shows a match in hand.
-                        if (isWasPlus && matchesMoved < _puzzle.GameModeValue)
+                        if (isPlusAtStart && matchesMoved < _puzzle.GameModeValue)
                         {
                             moves++;
                             matchesMoved++;
                             pushMatch(new Match());
                             printMinus();
                         }
-                        else if (!isWasPlus)
+                        else if (!isPlusAtStart)
                         {
                             // When the puzzle began with minus, this vertical match was added
                             // earlier. Taking it back puts it in hand without counting a move.
@@ -252,7 +252,7 @@ namespace Assets.Scripts.Geometry.Square
                         // and gives the move back.
                         if (matchStack.Count != 0 && moves > 0)
                         {
-                            if (isWasPlus)
+                            if (isPlusAtStart)
                             {
                                 moves--;
                                 matchesMoved--;

@@ -72,9 +72,9 @@ namespace Assets.Scripts.Geometry.Square
         public static void DrawVerticalLineHS(int col, int row, Transform parent, int length, int maxRow,
             string prefab, int matchLength)
         {
-            GameObject imageComponent = PoolManager.Instance.SpawnAndSet(prefab, parent,
+            GameObject match = PoolManager.Instance.SpawnAndSet(prefab, parent,
                 new Vector3(col * length, maxRow - row * length), matchLength);
-            imageComponent.transform.localEulerAngles = new Vector3(0, 0, -90);
+            match.transform.localEulerAngles = new Vector3(0, 0, -90);
         }
 
         public static void DrawHorizontalLineHS(int col, int row, Transform parent, int length, int maxRow,
