@@ -214,10 +214,10 @@ namespace Assets.Scripts.Geometry.Square
             HashSet<Match> points = new HashSet<Match>();
             for (int i = 0; i < edge; i++)
             {
-                Match h1 = getMatchSafe(x + i, y, 0);
-                Match v1 = getMatchSafe(x, y + i, 1);
-                Match h2 = getMatchSafe(x + i, y + edge, 0);
-                Match v2 = getMatchSafe(x + edge, y + i, 1);
+                Match h1 = getMatchSafe(x + i, y, (int)Position.Horizontal_Left);
+                Match v1 = getMatchSafe(x, y + i, (int)Position.Vertical_Center);
+                Match h2 = getMatchSafe(x + i, y + edge, (int)Position.Horizontal_Left);
+                Match v2 = getMatchSafe(x + edge, y + i, (int)Position.Vertical_Center);
                 if (h1 == null || v1 == null || h2 == null || v2 == null)
                 {
                     return new HashSet<Match>();
@@ -241,7 +241,7 @@ namespace Assets.Scripts.Geometry.Square
             {
                 return;
             }
-            for (int pos = 0; pos < 2; pos++)
+            for (int pos = 0; pos < _pos; pos++)
             {
                 if (puzzle.Shape.Get(column, row, pos))
                 {

@@ -61,7 +61,7 @@ namespace Assets.Scripts.Geometry.Triangle
                     // width and height are read.
                     if (c < puzzle.getShapeWidth() && r < puzzle.getShapeHeight())
                     {
-                        for (int p = 0; p < 3; p++)
+                        for (int p = 0; p < _pos; p++)
                         {
                             var isMatch = puzzle.Shape.Get(c, r, p);
 
@@ -692,7 +692,7 @@ namespace Assets.Scripts.Geometry.Triangle
             var matchGameObject = BuildMatch(
                 (int)(colShift + col * MatchLength),
                 (int)(-row * _rowHeight),
-                position == Position.Vertical_Center ? -60 : (int)position == 0 ? -120 : 0
+                position == Position.Vertical_Center ? -60 : position == Position.Horizontal_Left ? -120 : 0
                 );
 
             match.GameObject = matchGameObject;
